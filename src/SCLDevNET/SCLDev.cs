@@ -215,7 +215,7 @@ namespace SCLDevNET
                 for (i = 0; i < arraysize; i++)
                 {
                     info[i] = (ACTIVEJOBINFO)Marshal.PtrToStructure(pSts,typeof(ACTIVEJOBINFO));
-                    pSts = (IntPtr)((int)pSts + Marshal.SizeOf(typeof(ACTIVEJOBINFO)));
+                    pSts = (IntPtr)((long)pSts + Marshal.SizeOf(typeof(ACTIVEJOBINFO)));
                 }
 
                 status = -1;
@@ -311,16 +311,16 @@ namespace SCLDevNET
             IntPtr p;
             int[] DocNo = new int[DocNum];
             int sz = szInfo / DocNum;
-            p = (IntPtr)((int)data + sz - 4);
+            p = (IntPtr)((long)data + sz - 4);
             for (i=0; i<DocNum;i++) {
                 DocNo[i] = Marshal.ReadInt32(p);
                 if (DocNo[i] == docno) {
-                    data = (IntPtr)((int)data + 289);
+                    data = (IntPtr)((long)data + 289);
                     PageNum = (ushort)Marshal.ReadInt16(data);
                     break;
                 }
-                p = (IntPtr)((int)p + sz);
-                data = (IntPtr)((int)data + sz);
+                p = (IntPtr)((long)p + sz);
+                data = (IntPtr)((long)data + sz);
             }
 			
             return PageNum;
@@ -349,7 +349,7 @@ namespace SCLDevNET
             for (int i = 0; i<support.Length ; i++ )
             {
                 support[i]=(short)Marshal.PtrToStructure(pSts,typeof(short));
-                pSts = (IntPtr)((int)pSts + Marshal.SizeOf(typeof(short)));
+                pSts = (IntPtr)((long)pSts + Marshal.SizeOf(typeof(short)));
             }
 			
             if ( data != IntPtr.Zero )
