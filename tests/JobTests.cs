@@ -28,6 +28,13 @@ public class JobTests
         };
     }
 
+    // glibc's malloc counts; uordblks is the bytes handed out and not freed
+    [StructLayout(LayoutKind.Sequential)]
+    struct MallInfo2 { public nuint arena, ordblks, smblks, hblks, hblkhd, usmblks, fsmblks, uordblks, fordblks, keepcost; }
+
+    [DllImport("libc")]
+    static extern MallInfo2 mallinfo2();
+
     // reads the loaded page with SD_ReadDataBlock; returns its bytes
     static long ReadPage(IntPtr h)
     {
@@ -220,6 +227,10 @@ public class JobTests
         Assert.Equal(0, CSCLDevNET.SD_SetBoxNumber2(h, 1, ref err, "", 0));
         Assert.Equal(3, CSCLDevNET.SD_GetPageNum(h, 101));
         Assert.Equal(1, CSCLDevNET.SD_GetPageNum(h, 102));
+        long before = (long)mallinfo2().uordblks;        // the records it is handed are freed
+        for (int i = 0; i < 10000; i++)
+            CSCLDevNET.SD_GetPageNum(h, 102);
+        Assert.True((long)mallinfo2().uordblks - before < 1 << 20);
         var data = new SCANDOCDATA { wDocNo = 101, wStartPage = 2, wEndPage = 3 };
         Assert.Equal(0, CSCLDevNET.SD_SetScanDocData(h, Marshal.SizeOf<SCANDOCDATA>(), ref data, ref err));
         IntPtr doc = Marshal.AllocHGlobal(335);

@@ -301,6 +301,9 @@ namespace SCLDevNET
                 return 0;
             }
             if (DocNum <= 0) {
+                if (pDocInfo != IntPtr.Zero) {
+                    Marshal.FreeHGlobal(pDocInfo);
+                }
                 return 0;
             }
 			
@@ -322,6 +325,7 @@ namespace SCLDevNET
                 p = (IntPtr)((long)p + sz);
                 data = (IntPtr)((long)data + sz);
             }
+            Marshal.FreeHGlobal(pDocInfo);
 			
             return PageNum;
         }
