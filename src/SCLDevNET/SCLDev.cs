@@ -223,7 +223,7 @@ namespace SCLDevNET
                 int j;
                 for (j = 0; j<arraysize ; j++ )
                 {
-                    if ( info[j].transportmethod == transport && info[j].mode == (byte)3 ) {
+                    if ( info[j].transportmethod == transport && info[j].mode == 3 ) {
                         status = info[j].status;
                         break;
                     }			
@@ -383,7 +383,7 @@ namespace SCLDevNET
         private static int GetFileType(string filename) {
             int filetype = 0;
             try {
-                string [] items = (filename).Split('.');
+                string [] items = filename.Split('.');
                 if (items[items.Length-1].ToLower().IndexOf("bmp") >= 0) {
                     filetype = 0;		// bmp,bitmap
                 } else {
@@ -400,7 +400,7 @@ namespace SCLDevNET
             string header = null;
             string [] items = filename.Split('.');
             if (items.Length <= 1) {
-                return header = filename;
+                return filename;
             }
             if ( items[items.Length-1].ToLower().IndexOf("jpg") >= 0 || 
                 items[items.Length-1].ToLower().IndexOf("jpeg") >= 0 ||
@@ -420,7 +420,7 @@ namespace SCLDevNET
             string imgExt = null;
             string [] items = filename.Split('.');
             if ( items.Length <= 1 ) {
-                return imgExt = "";
+                return "";
             }
             if ( items[items.Length-1].ToLower().IndexOf("jpg") >= 0 || 
                 items[items.Length-1].ToLower().IndexOf("jpeg") >= 0 ||
@@ -428,7 +428,7 @@ namespace SCLDevNET
                 items[items.Length-1].ToLower().IndexOf("tif") >= 0 ||
                 items[items.Length-1].ToLower().IndexOf("tiff") >= 0 ||
                 items[items.Length-1].ToLower().IndexOf("pdf") >= 0 ) {
-                return imgExt = "." + items[items.Length-1];
+                return "." + items[items.Length-1];
             }
             return imgExt;
         }
