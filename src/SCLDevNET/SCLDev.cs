@@ -417,7 +417,6 @@ namespace SCLDevNET
         }
 
         private static string GetImageExtension(string filename) {
-            string imgExt = null;
             string [] items = filename.Split('.');
             if ( items.Length <= 1 ) {
                 return "";
@@ -430,7 +429,7 @@ namespace SCLDevNET
                 items[items.Length-1].ToLower().IndexOf("pdf") >= 0 ) {
                 return "." + items[items.Length-1];
             }
-            return imgExt;
+            return null;
         }
 	
         private static string GetImageExtension(uint fileformat) {
